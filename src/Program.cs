@@ -24,7 +24,7 @@ namespace PublicApiDumper
                 }
             }
 
-            Console.Write(CsvApiOutput(apis));
+            Console.Write(args.Contains("--text") ? TextApiOutput(apis) : CsvApiOutput(apis));
         }
 
         /// <summary>

@@ -62,5 +62,12 @@ namespace PublicApiDumper.Tests
             Assert.Equal("Method", MetaType("System.Object", "Finalize()"));
             Assert.Contains(rows, row => row[1] == "System.Collections.Generic.List`1/Enumerator" && row[0] == "System.Collections.Generic");
         }
+
+        [Fact]
+        public void TextListsTheCsvSignaturesUnquotedInTheSameOrder()
+        {
+            var csvMethods = Run().Skip(1).Select(row => Columns(row)[2].Trim('"'));
+            Assert.Equal(csvMethods, Run("--text"));
+        }
     }
 }
