@@ -54,12 +54,10 @@ namespace PublicApiDumper
             if (method.IsConstructor) {
                 return method.DeclaringType.IsValueType() ? MetaType.Struct : MetaType.Class;
             }
-#pragma warning disable CS0618
             // Getter is tested before Setter, so only set-only accessors become PropertyRW; a
             // getter is always Property.
             if (method.SemanticsAttributes.HasFlag(MethodSemanticsAttributes.Getter)) { return MetaType.Property; }
             if (method.SemanticsAttributes.HasFlag(MethodSemanticsAttributes.Setter)) { return MetaType.PropertyRW; }
-#pragma warning restore CS0618
             // Runs after the accessor checks, so an accessor whose name starts with "op_" is still
             // tagged as a property.
             if (method.Name.StartsWith("op_")) { return MetaType.Operator; }
