@@ -82,7 +82,6 @@ namespace PublicApiDumper
             result = string.Compare(TypeFullName, other.TypeFullName, StringComparison.Ordinal);
             if (result != 0) return result;
             result = string.Compare(MethodFullName, other.MethodFullName, StringComparison.Ordinal);
-            if (result != 0) return result;
             return result;
         }
 
